@@ -23,6 +23,13 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
         /// </summary>
         public const string SECRETKEY = "SecretKey";
 
+        /// <summary>
+        /// Configuration property used to map the address of the REST API. Optional value, the real API by default.
+        /// </summary>
+        public const string APIURL = "APIUrl";
+
+        private const string DefaultAPIUrl = "https://api.dnsmadeeasy.com/V2.0/dns";
+
         public DNSMadeEasyEditor()
         {
 
@@ -104,7 +111,8 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
                 new List<DNSConfigurationProperty> 
                 { 
                     new DNSConfigurationProperty(APIKEY, "API Key of the account's profile.", null),
-                    new DNSConfigurationProperty(SECRETKEY, "Secret key of the account.", null)
+                    new DNSConfigurationProperty(SECRETKEY, "Secret key of the account.", null),
+                    new DNSConfigurationProperty(APIURL, "Address of the REST API.", DefaultAPIUrl)
                 };
 
             return result;
@@ -116,7 +124,7 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
 
             DnsProperties properties = GetDnsProperties();
 
-            using (DNSMadeEasyClient endpoint = new DNSMadeEasyClient(BuildBinding(), BuildEndpointAddress(), properties.APIKey, properties.SecretKey))
+            using (DNSMadeEasyClient endpoint = new DNSMadeEasyClient(BuildBinding(properties.APIUrl), BuildEndpointAddress(properties.APIUrl), properties.APIKey, properties.SecretKey))
             {
                 client(endpoint);
             }
@@ -128,6 +136,7 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
         {
             public string APIKey;
             public string SecretKey;
+            public string APIUrl;
         }
 
         private DnsProperties GetDnsProperties()
@@ -144,11 +153,14 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
 
             if (string.IsNullOrWhiteSpace(secretkey.Value)) throw new Exception("Invalid configuration value. Missing or invalid SECRETKEY");
 
+            DNSPropertyValue apiurl = GetProperty(APIURL);
+
             return 
                 new DnsProperties 
                 { 
                     APIKey = apikey.Value, 
-                    SecretKey = secretkey.Value 
+                    SecretKey = secretkey.Value,
+                    APIUrl = string.IsNullOrWhiteSpace(apiurl?.Value) ? DefaultAPIUrl : apiurl.Value
                 };
         }
 
@@ -166,15 +178,15 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
             }
         }
 
-        private static EndpointAddress BuildEndpointAddress()
+        private static EndpointAddress BuildEndpointAddress(string apiUrl)
         {
-            EndpointAddress address = new EndpointAddress("https://api.dnsmadeeasy.com/V2.0/dns");
+            EndpointAddress address = new EndpointAddress(apiUrl);
             return address;
         }
 
-        private static WebHttpBinding BuildBinding()
+        private static WebHttpBinding BuildBinding(string apiUrl)
         {
-            WebHttpBinding result = new WebHttpBinding(WebHttpSecurityMode.Transport);
+            WebHttpBinding result = new WebHttpBinding(apiUrl.StartsWith("https:", StringComparison.OrdinalIgnoreCase) ? WebHttpSecurityMode.Transport : WebHttpSecurityMode.None);
             result.Namespace = string.Empty;
             return result;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.Serialization.Json;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
@@ -9,6 +10,8 @@ using System.Text;
 
 namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy.API
 {
+    using ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy.API.Proxy;
+
     /// <summary>
     /// Signs each request to the DNS Made Easy REST API with the account's API key and secret key.
     /// </summary>
@@ -32,6 +35,11 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy.API
         public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
         {
             clientRuntime.MessageInspectors.Add(this);
+
+            foreach (ClientOperation operation in clientRuntime.Operations)
+            {
+                operation.Formatter = new JsonRequestFormatter(operation.Formatter);
+            }
         }
 
         public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
@@ -74,6 +82,40 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy.API
         }
 
         #endregion
+
+        /// <summary>
+        /// Writes the RecordValue of a request as its JSON body with DataContractJsonSerializer, and sends other requests without a body, since Mono's formatter writes JSON bodies with the XML serializer and fails.
+        /// </summary>
+        private class JsonRequestFormatter : IClientMessageFormatter
+        {
+            private readonly IClientMessageFormatter _Inner;
+
+            public JsonRequestFormatter(IClientMessageFormatter inner)
+            {
+                _Inner = inner;
+            }
+
+            public Message SerializeRequest(MessageVersion messageVersion, object[] parameters)
+            {
+                RecordValue value = parameters.OfType<RecordValue>().FirstOrDefault();
+                Message inner = _Inner.SerializeRequest(messageVersion, parameters.Select(t => t is RecordValue ? null : t).ToArray());
+                if (value == null)
+                {
+                    ((HttpRequestMessageProperty)inner.Properties[HttpRequestMessageProperty.Name]).SuppressEntityBody = true;
+                    return inner;
+                }
+
+                Message result = Message.CreateMessage(messageVersion, null, value, new DataContractJsonSerializer(typeof(RecordValue)));
+                result.Headers.To = inner.Headers.To;
+                result.Properties.CopyProperties(inner.Properties);
+                return result;
+            }
+
+            public object DeserializeReply(Message message, object[] parameters)
+            {
+                return _Inner.DeserializeReply(message, parameters);
+            }
+        }
 
         /// <summary>
         /// Returns the HMAC-SHA1 of a text keyed with the secret key, in lowercase hex.
