@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using ELLEDEX.Framework.Utils.Net.DNSEditor;
 using ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy;
 using Xunit;
@@ -19,11 +17,7 @@ namespace ELLEDEX.Framework.Utils.Tests
 
         public DNSMadeEasyAPIFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
+            int port = DnsmasqFixture.FreeLoopbackPort();
             Url = "http://127.0.0.1:" + port + "/V2.0/dns";
             API = new DNSMadeEasyAPI.API("http://127.0.0.1:" + port + "/", "key", "secret", "example.test");
             API.Start();

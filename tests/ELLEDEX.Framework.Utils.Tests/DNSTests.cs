@@ -18,11 +18,7 @@ namespace ELLEDEX.Framework.Utils.Tests
 
         public DnsmasqFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
+            int port = FreeLoopbackPort();
             dnsmasq = Process.Start(new ProcessStartInfo("dnsmasq",
                 "--no-daemon --port=" + port + " --listen-address=127.0.0.1 --bind-interfaces --no-resolv --no-hosts --user=root --local=/test/ " +
                 "--mx-host=example.test,backup.example.test,20 --mx-host=example.test,mail.example.test,10")
@@ -40,6 +36,15 @@ namespace ELLEDEX.Framework.Utils.Tests
                 }
             }
             MXResolver.NameServers = new[] { new IPEndPoint(IPAddress.Loopback, port) };
+        }
+
+        public static int FreeLoopbackPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public void Dispose()

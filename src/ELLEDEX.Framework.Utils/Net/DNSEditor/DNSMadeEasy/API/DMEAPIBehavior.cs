@@ -120,7 +120,7 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy.API
         /// <summary>
         /// Returns the HMAC-SHA1 of a text keyed with the secret key, in lowercase hex.
         /// </summary>
-        internal static string ComputeHMAC(string secretKey, string text)
+        private static string ComputeHMAC(string secretKey, string text)
         {
             using (HMACSHA1 hmac = new HMACSHA1(Encoding.UTF8.GetBytes(secretKey)))
             {
