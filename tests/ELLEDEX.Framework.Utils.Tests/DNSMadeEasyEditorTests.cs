@@ -62,6 +62,11 @@ namespace ELLEDEX.Framework.Utils.Tests
             editor.DeleteRecord(record);
 
             Assert.Empty(fixture.API.GetRecords("example.test"));
+
+            editor.AddRecord(record);
+            editor.DeleteRecord(new DNSRecord { Name = "www", Domain = "example.test", Type = DNSRecordType.A });
+
+            Assert.Empty(fixture.API.GetRecords("example.test"));
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
                         //Removes records
                         foreach (Record r in records.Entries.Where(t =>
                             (t.Name == record.Name || t.Name + "." + record.Domain == record.Name) &&
-                            t.Type == record.Type.ToString() && t.Value == record.Value && t.TTL == record.TTL))
+                            t.Type == record.Type.ToString() && (string.IsNullOrWhiteSpace(record.Value) || (t.Value == record.Value && t.TTL == record.TTL))))
                         {
                             client.DeleteRecord(dns.Id.ToString(), r.Id.ToString());
                         }
