@@ -25,38 +25,38 @@ namespace ELLEDEX.Framework.Utils
 		/// <param name="field">The field name.</param>
 		public static string CorrectField(string field)
 		{
-			string str = string.Empty;
+			string result = string.Empty;
 			field = field.Trim();
-			int num = 0;
-			int num1 = 0;
-			while (num1 < field.Length)
+			int validCharacters = 0;
+			int i = 0;
+			while (i < field.Length)
 			{
-				if (IsValidCharacter(field[num1]))
+				if (IsValidCharacter(field[i]))
 				{
-					if (num == 0)
+					if (validCharacters == 0)
 					{
-						if (IsNumericCharacter(field[num1]))
+						if (IsNumericCharacter(field[i]))
 						{
-							str = string.Concat(str, "I", field[num1].ToString());
+							result = string.Concat(result, "I", field[i].ToString());
 						}
 						else
 						{
-							str = string.Concat(str, field[num1].ToString());
+							result = string.Concat(result, field[i].ToString());
 						}
 					}
-					if (num > 0)
+					if (validCharacters > 0)
 					{
-						str = string.Concat(str, field[num1].ToString());
+						result = string.Concat(result, field[i].ToString());
 					}
-					num++;
+					validCharacters++;
 				}
-				num1++;
+				i++;
 			}
-			if (str.Length == 0)
+			if (result.Length == 0)
 			{
-				return str = string.Empty;
+				return string.Empty;
 			}
-			return str;
+			return result;
 		}
 
 		/// <summary>
@@ -91,38 +91,38 @@ namespace ELLEDEX.Framework.Utils
 		/// <param name="field">The field name.</param>
 		public static string CorrectFieldLeaveDots(string field)
 		{
-			string str = string.Empty;
+			string result = string.Empty;
 			field = field.Trim();
-			int num = 0;
-			int num1 = 0;
-			while (num1 < field.Length)
+			int validCharacters = 0;
+			int i = 0;
+			while (i < field.Length)
 			{
-				if (IsValidCharacter(field[num1], new char[] { '.' }))
+				if (IsValidCharacter(field[i], new char[] { '.' }))
 				{
-					if (num == 0)
+					if (validCharacters == 0)
 					{
-						if (IsNumericCharacter(field[num1]))
+						if (IsNumericCharacter(field[i]))
 						{
-							str = string.Concat(str, "I", field[num1].ToString());
+							result = string.Concat(result, "I", field[i].ToString());
 						}
 						else
 						{
-							str = string.Concat(str, field[num1].ToString());
+							result = string.Concat(result, field[i].ToString());
 						}
 					}
-					if (num > 0)
+					if (validCharacters > 0)
 					{
-						str = string.Concat(str, field[num1].ToString());
+						result = string.Concat(result, field[i].ToString());
 					}
-					num++;
+					validCharacters++;
 				}
-				num1++;
+				i++;
 			}
-			if (str.Length == 0)
+			if (result.Length == 0)
 			{
 				return string.Empty;
 			}
-			return str;
+			return result;
 		}
 
 		/// <summary>
@@ -131,38 +131,38 @@ namespace ELLEDEX.Framework.Utils
 		/// <param name="field">The field name.</param>
 		public static string CorrectFieldLeaveSpace(string field)
 		{
-			string str = string.Empty;
+			string result = string.Empty;
 			field = field.Trim();
-			int num = 0;
-			int num1 = 0;
-			while (num1 < field.Length)
+			int validCharacters = 0;
+			int i = 0;
+			while (i < field.Length)
 			{
-				if (IsValidCharacter(field[num1], new char[] { ' ' }))
+				if (IsValidCharacter(field[i], new char[] { ' ' }))
 				{
-					if (num == 0)
+					if (validCharacters == 0)
 					{
-						if (IsNumericCharacter(field[num1]))
+						if (IsNumericCharacter(field[i]))
 						{
-							str = string.Concat(str, "I", field[num1].ToString());
+							result = string.Concat(result, "I", field[i].ToString());
 						}
 						else
 						{
-							str = string.Concat(str, field[num1].ToString());
+							result = string.Concat(result, field[i].ToString());
 						}
 					}
-					if (num > 0)
+					if (validCharacters > 0)
 					{
-						str = string.Concat(str, field[num1].ToString());
+						result = string.Concat(result, field[i].ToString());
 					}
-					num++;
+					validCharacters++;
 				}
-				num1++;
+				i++;
 			}
-			if (str.Length == 0)
+			if (result.Length == 0)
 			{
-				return str = string.Empty;
+				return string.Empty;
 			}
-			return str;
+			return result;
 		}
 
 		public static bool IsAlphaCharacter(char c)
@@ -205,11 +205,9 @@ namespace ELLEDEX.Framework.Utils
 
 		public static bool IsReservedWord(string name)
 		{
-			string[] strArrays = NamesValidator.reservedWords;
-			for (int i = 0; i < (int)strArrays.Length; i++)
+			for (int i = 0; i < NamesValidator.reservedWords.Length; i++)
 			{
-				string str = strArrays[i];
-				if (str.ToLower(CultureInfo.CurrentCulture) == name.ToLower(CultureInfo.CurrentCulture))
+				if (NamesValidator.reservedWords[i].ToLower(CultureInfo.CurrentCulture) == name.ToLower(CultureInfo.CurrentCulture))
 				{
 					return true;
 				}
@@ -255,12 +253,12 @@ namespace ELLEDEX.Framework.Utils
 			}
 			if (exceptions != null)
 			{
-				int num = 0;
-				while (num < (int)exceptions.Length)
+				int i = 0;
+				while (i < exceptions.Length)
 				{
-					if (c != exceptions[num])
+					if (c != exceptions[i])
 					{
-						num++;
+						i++;
 					}
 					else
 					{
