@@ -27,7 +27,7 @@ namespace ELLEDEX.Framework.Utils.Net
 
             try
             {
-                MailAddress mailAddress = new MailAddress(emailAddress);
+                new MailAddress(emailAddress);
             }
             catch
             {
@@ -46,28 +46,28 @@ namespace ELLEDEX.Framework.Utils.Net
             {
                 return false;
             }
-            string str = DNS.ExtractDomainFromEmailAddress(emailAddress);
-            if (DNS.IsValidDomain(str))
+            string domain = DNS.ExtractDomainFromEmailAddress(emailAddress);
+            if (DNS.IsValidDomain(domain))
             {
                 return true;
             }
-            if (DNS.IsValidDomain(string.Concat("mail.", str)))
+            if (DNS.IsValidDomain(string.Concat("mail.", domain)))
             {
                 return true;
             }
-            if (DNS.IsValidDomain(string.Concat("mx.", str)))
+            if (DNS.IsValidDomain(string.Concat("mx.", domain)))
             {
                 return true;
             }
-            if (checkForMxRecords && DNS.HasMXRecords(str))
+            if (checkForMxRecords && DNS.HasMXRecords(domain))
             {
                 return true;
             }
-            if (DNS.IsValidDomain(string.Concat("smtp.", str)))
+            if (DNS.IsValidDomain(string.Concat("smtp.", domain)))
             {
                 return true;
             }
-            return DNS.IsValidDomain(string.Concat("pop3.", str));
+            return DNS.IsValidDomain(string.Concat("pop3.", domain));
         }
 
         /// <summary>
@@ -105,8 +105,7 @@ namespace ELLEDEX.Framework.Utils.Net
         /// <param name="emailAddress">Email address</param>
         public static string ExtractDomainFromEmailAddress(string emailAddress)
         {
-            int num = emailAddress.IndexOf("@");
-            return emailAddress.Substring(num + 1);
+            return emailAddress.Substring(emailAddress.IndexOf("@") + 1);
         }
 
         /// <summary>
@@ -134,21 +133,21 @@ namespace ELLEDEX.Framework.Utils.Net
             {
                 return null;
             }
-            string[] strArrays = name.ToLower().Trim().Split(new char[] { '.' });
-            if (strArrays.Length <= 2)
+            string[] labels = name.ToLower().Trim().Split(new char[] { '.' });
+            if (labels.Length <= 2)
             {
                 return name;
             }
-            string empty = string.Empty;
-            for (int i = (int)strArrays.Length - 1; i >= 1; i--)
+            string domainName = string.Empty;
+            for (int i = labels.Length - 1; i >= 1; i--)
             {
-                if (empty.Length > 0)
+                if (domainName.Length > 0)
                 {
-                    empty = string.Concat(".", empty);
+                    domainName = string.Concat(".", domainName);
                 }
-                empty = string.Concat(strArrays[i], empty);
+                domainName = string.Concat(labels[i], domainName);
             }
-            return empty;
+            return domainName;
         }
     }
 }
