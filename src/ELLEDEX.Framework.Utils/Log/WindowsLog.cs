@@ -16,11 +16,9 @@ namespace ELLEDEX.Framework.Utils.Log
 					EventLog.CreateEventSource(source, logName);
 				}
 				this.windowsEventlog = new EventLog(logName, ".", source);
-				return;
 			}
 			catch
 			{
-				return;
 			}
 		}
 
@@ -33,11 +31,9 @@ namespace ELLEDEX.Framework.Utils.Log
 			try
 			{
 				this.windowsEventlog.WriteEntry(message, EventLogEntryType.Error);
-				return;
 			}
 			catch
 			{
-				return;
 			}
 		}
 
@@ -50,11 +46,9 @@ namespace ELLEDEX.Framework.Utils.Log
 			try
 			{
 				this.windowsEventlog.WriteEntry(message, EventLogEntryType.Information);
-				return;
 			}
 			catch
 			{
-				return;
 			}
 		}
 
@@ -67,11 +61,9 @@ namespace ELLEDEX.Framework.Utils.Log
 			try
 			{
 				this.windowsEventlog.WriteEntry(message, EventLogEntryType.Warning);
-				return;
 			}
 			catch
 			{
-				return;
 			}
 		}
 
@@ -83,11 +75,9 @@ namespace ELLEDEX.Framework.Utils.Log
 				{
 					this.windowsEventlog.Dispose();
 				}
-				return;
 			}
 			catch
 			{
-				return;
 			}
 		}
 	}
