@@ -121,7 +121,7 @@ namespace ELLEDEX.Framework.Utils.Cache
 
             if (supportCallsSampling)
             {
-                callsSamplingTimer = new Timer(5000);
+                callsSamplingTimer = new Timer(ellapsedCallsTimerSecondsInterval * 1000);
                 callsSamplingTimer.AutoReset = true;
 
                 callsSamplingTimer.Elapsed += EllapsedCallsSampling;

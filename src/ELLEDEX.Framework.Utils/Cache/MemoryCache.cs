@@ -22,7 +22,7 @@ namespace ELLEDEX.Framework.Utils.Cache
         }
         #endregion
 
-        #region MMCache overriden methods
+        #region Cache overriden methods
 
         public override bool Contains(string key, TimeSpan? localValidity = null)
         {
