@@ -46,9 +46,9 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
                 {
                     try
                     {
-                        Domain dns = client.GetDomain(record.Domain);
+                        Domain domain = client.GetDomain(record.Domain);
 
-                        Records records = client.GetRecords(dns.Id.ToString(), record.Name, record.Type.ToString());
+                        Records records = client.GetRecords(domain.Id.ToString(), record.Name, record.Type.ToString());
 
                         if (records.Entries.Any(t => (t.Name == record.Name || t.Name + "." + record.Domain == record.Name) && t.Type == record.Type.ToString() && t.Value == record.Value && t.TTL == record.TTL))
                         {
@@ -61,7 +61,7 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
                         value.Type = record.Type.ToString();
                         value.TTL = record.TTL;
 
-                        client.CreateRecord(dns.Id.ToString(), value);
+                        client.CreateRecord(domain.Id.ToString(), value);
                     }
                     catch (Exception e)
                     {
@@ -83,16 +83,16 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
                 {
                     try
                     {
-                        Domain dns = client.GetDomain(record.Domain);
+                        Domain domain = client.GetDomain(record.Domain);
 
-                        Records records = client.GetRecords(dns.Id.ToString(), record.Name, record.Type.ToString());
+                        Records records = client.GetRecords(domain.Id.ToString(), record.Name, record.Type.ToString());
 
                         //Removes records
                         foreach (Record r in records.Entries.Where(t =>
                             (t.Name == record.Name || t.Name + "." + record.Domain == record.Name) &&
                             t.Type == record.Type.ToString() && (string.IsNullOrWhiteSpace(record.Value) || (t.Value == record.Value && t.TTL == record.TTL))))
                         {
-                            client.DeleteRecord(dns.Id.ToString(), r.Id.ToString());
+                            client.DeleteRecord(domain.Id.ToString(), r.Id.ToString());
                         }
                     }
                     catch (Exception e)
@@ -118,15 +118,15 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
             return result;
         }
 
-        private void UsingClient(Action<DNSMadeEasyClient> client)
+        private void UsingClient(Action<DNSMadeEasyClient> action)
         {
-            if (client == null) return;
+            if (action == null) return;
 
             DnsProperties properties = GetDnsProperties();
 
-            using (DNSMadeEasyClient endpoint = new DNSMadeEasyClient(BuildBinding(properties.APIUrl), BuildEndpointAddress(properties.APIUrl), properties.APIKey, properties.SecretKey))
+            using (DNSMadeEasyClient client = new DNSMadeEasyClient(BuildBinding(properties.APIUrl), BuildEndpointAddress(properties.APIUrl), properties.APIKey, properties.SecretKey))
             {
-                client(endpoint);
+                action(client);
             }
         }
 
@@ -180,8 +180,7 @@ namespace ELLEDEX.Framework.Utils.Net.DNSEditor.DNSMadeEasy
 
         private static EndpointAddress BuildEndpointAddress(string apiUrl)
         {
-            EndpointAddress address = new EndpointAddress(apiUrl);
-            return address;
+            return new EndpointAddress(apiUrl);
         }
 
         private static WebHttpBinding BuildBinding(string apiUrl)
